@@ -161,9 +161,8 @@ public class World : MonoBehaviour
             }
             color.a = Mathf.Lerp(0.0f, fadeAlpha, time / fadeTime);
             fade_image.color = color;
-            // The volume scale falls with the seconds left. For example, with fadeTime 2 it goes
-            // from 2 down to 0, so the scale is above 1 early in the fade when fadeTime > 1.
-            music.SetVolumeScale(fadeTime - time);
+            // The volume scale falls with the fade, from 1 down to 0.
+            music.SetVolumeScale(1.0f - time / fadeTime);
             yield return null;
         }
         color.a = fadeAlpha;
@@ -230,7 +229,7 @@ public class World : MonoBehaviour
             // empty.
             gameUI.UpdateLives(0, _lives, false, false);
             gameUI.UpdateScore(_score, false);
-            if (_settings.Sound != SettingSound.Off)
+            if (_settings.Sound != SoundLevel.Off)
             {
                 _source.PlayOneShot(startSound, 0.5f);
             }
@@ -324,7 +323,7 @@ public class World : MonoBehaviour
             return;
         }
 
-        if (change < 0 && _settings.Sound != SettingSound.Off)
+        if (change < 0 && _settings.Sound != SoundLevel.Off)
         {
             _source.PlayOneShot(lifeSound, 0.5f);
         }
@@ -552,6 +551,11 @@ public class World : MonoBehaviour
 
     public void OnScreenshotAction(InputAction.CallbackContext context)
     {
+        if (!context.performed)
+        {
+            return;
+        }
+        ScreenCapture.CaptureScreenshot(string.Format("Screenshot-{0:yyyyMMdd-HHmmss}.png", System.DateTime.Now));
     }
 
     /// <summary>

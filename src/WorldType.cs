@@ -3,7 +3,7 @@
 /// </summary>
 public enum WorldType
 {
-  Regular,
+  Normal,
   Tutorial,
   Menu
 }

@@ -1,0 +1,8 @@
+/// <summary>
+/// Steam input action sets.
+/// </summary>
+public enum ActionSetType
+{
+  InGame,
+  MainMenu
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// Steam input actions.
+/// </summary>
+public enum ActionType
+{
+  MenuUp,
+  MenuDown,
+  MenuLeft,
+  MenuRight,
+  MenuSelect,
+  MenuBack,
+  MenuPageLeft,
+  MenuPageRight,
+  Sound,
+  Music,
+  Pause
+}

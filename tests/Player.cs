@@ -1,0 +1,52 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// Starts the example as the README does, with its own PlayerPrefs file, feeds it a player's
+/// actions and returns what it printed; the run must end cleanly with no exception logged.
+/// </summary>
+public sealed class Player : IDisposable
+{
+    public readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+    public readonly string Folder = Directory.CreateTempSubdirectory("play-").FullName;
+
+    public string Play(string input, string options = "")
+    {
+        var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\" --prefs \"" + Prefs + "\" " + options)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            WorkingDirectory = Folder,
+        };
+        using (var process = Process.Start(start))
+        {
+            var error = process.StandardError.ReadToEndAsync();
+            process.StandardInput.Write(input);
+            process.StandardInput.Close();
+            var output = process.StandardOutput.ReadToEnd();
+            Assert.True(process.WaitForExit(60000));
+            Assert.DoesNotContain("Exception", error.Result);
+            Assert.DoesNotContain("cannot do that", output);
+            return output;
+        }
+    }
+
+    /// <summary>
+    /// The lines printed after the first line that starts with the given action.
+    /// </summary>
+    public static string After(string output, string action)
+    {
+        var at = output.IndexOf("> " + action, StringComparison.Ordinal);
+        Assert.True(at >= 0, action + " not found in:\n" + output);
+        return output.Substring(at);
+    }
+
+    public void Dispose()
+    {
+        File.Delete(Prefs);
+        Directory.Delete(Folder, true);
+    }
+}
