@@ -27,7 +27,7 @@ public static class Program
     private static string _scene;
 
     /// <summary>
-    /// Arguments: [--prefs FILE] [--platform Android|IPhonePlayer|...] [--no-server]
+    /// Arguments: [--prefs FILE] [--platform Android|IPhonePlayer|...] [--no-server] [--scoreboard URL]
     /// </summary>
     public static int Main(string[] args)
     {
@@ -49,6 +49,11 @@ public static class Program
         if (options.Contains("--no-server"))
         {
             server.Dispose();
+        }
+        var scoreboard = options.IndexOf("--scoreboard");
+        if (scoreboard >= 0)
+        {
+            Scoreboard.Address = options[scoreboard + 1];
         }
 
         Scenes.Register();

@@ -12,6 +12,22 @@ public sealed class Player : IDisposable
     public readonly string Prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
     public readonly string Folder = Directory.CreateTempSubdirectory("play-").FullName;
 
+    /// <summary>
+    /// PlayerPrefs of a player who has named the account and answered the sharing question.
+    /// </summary>
+    public const string Named = "\"localName\":\"Ann\",\"settingsShareScoresConsent\":\"1\"";
+
+    /// <summary>
+    /// prefs: the PlayerPrefs file's entries, as JSON members without the braces.
+    /// </summary>
+    public Player(string prefs = null)
+    {
+        if (prefs != null)
+        {
+            File.WriteAllText(Prefs, "{" + prefs + "}");
+        }
+    }
+
     public string Play(string input, string options = "")
     {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\" --prefs \"" + Prefs + "\" " + options)
