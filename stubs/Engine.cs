@@ -321,6 +321,11 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogWarning("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
             var coroutine = new Coroutine(owner, routine);
             coroutine.Step();
             if (!coroutine.done)

@@ -51,12 +51,16 @@ public sealed class Player : IDisposable
     }
 
     /// <summary>
-    /// The lines printed after the first line that starts with the given action.
+    /// The output from the given occurrence of an action on.
     /// </summary>
-    public static string After(string output, string action)
+    public static string After(string output, string action, int occurrence = 1)
     {
-        var at = output.IndexOf("> " + action, StringComparison.Ordinal);
-        Assert.True(at >= 0, action + " not found in:\n" + output);
+        var at = -1;
+        for (var i = 0; i < occurrence; i++)
+        {
+            at = output.IndexOf("> " + action, at + 1, StringComparison.Ordinal);
+            Assert.True(at >= 0, action + " not found in:\n" + output);
+        }
         return output.Substring(at);
     }
 
