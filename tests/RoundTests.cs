@@ -46,6 +46,18 @@ public class RoundTests
     }
 
     [Fact]
+    public void OnlyTheTenBestScoresHaveAPlace()
+    {
+        using (var player = new Player(Seen))
+        {
+            var rounds = string.Concat(System.Linq.Enumerable.Repeat("World UpdateScore 5\nWorld UpdateLives -3\nGameUI ButtonRestart\n", 10));
+            var output = player.Play("MainMenuUI ButtonPlay\nwait 1\n" + rounds + "World UpdateLives -3\n");
+            Assert.Contains("Canvas/Over/Place text = \"New high score: #10\"", output);
+            Assert.Contains("Canvas/Over/Place text = \"\"", Player.After(output, "World UpdateLives -3", 11));
+        }
+    }
+
+    [Fact]
     public void BackAndARemovedGamepadPauseOnlyAPlayingRound()
     {
         using (var player = new Player(Seen))
