@@ -42,6 +42,18 @@ public class AccountTests
     }
 
     [Fact]
+    public void APhoneReportsAchievementsToTheSocialServiceAndLoadsThemBack()
+    {
+        using (var player = new Player(Player.Named + ",\"settingsTutorialSeen\":\"1\""))
+        {
+            var output = player.Play("MainMenuUI ButtonPlay\nwait 1\nWorld UpdateScore 100\nGameUI ButtonMenu\nwait 1\n"
+                + "MainMenuUI ButtonProgress\nnavigate 0 -1\nnavigate 0 -1\n", "--platform Android");
+            Assert.Contains("Row3/Title text = \"Centurion\"", Player.After(output, "navigate"));
+            Assert.Contains("Row3/Percent text = \"100%\"", Player.After(output, "navigate"));
+        }
+    }
+
+    [Fact]
     public void DialogsComeOneAStartNameThenSharingThenUpdateInfo()
     {
         const string updated = "\"settingsSound\":\"2\",\"settingsVersion\":\"1\"";
