@@ -20,7 +20,7 @@ public class Stats
         public int time;
     }
 
-    public const int MaxHighScores = 10;
+    private const int _MaxHighScores = 10;
     private const int _BeginnerGames = 3;
 
     private static Stats _instance;
@@ -90,12 +90,12 @@ public class Stats
         {
             ++place;
         }
-        if (place < MaxHighScores)
+        if (place < _MaxHighScores)
         {
             stats.highScores.Insert(place, high);
-            if (stats.highScores.Count > MaxHighScores)
+            if (stats.highScores.Count > _MaxHighScores)
             {
-                stats.highScores.RemoveAt(MaxHighScores);
+                stats.highScores.RemoveAt(_MaxHighScores);
             }
         }
         else

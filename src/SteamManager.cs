@@ -9,9 +9,8 @@ public static class SteamManager
 {
     public static bool OverlayOpen { get { return false; } }
 
-    public static ActionSetType ActionSet { get; private set; }
-
-    public static string Status { get; private set; }
+    private static ActionSetType _actionSet;
+    private static string _status;
 
     public static bool UpdateInput()
     {
@@ -30,16 +29,16 @@ public static class SteamManager
 
     public static void SetActionSet(ActionSetType set)
     {
-        ActionSet = set;
+        _actionSet = set;
     }
 
     public static void SetStatusInGame(string theme)
     {
-        Status = "In game: " + theme;
+        _status = "In game: " + theme;
     }
 
     public static void SetStatusMenu()
     {
-        Status = "In menu";
+        _status = "In menu";
     }
 }
