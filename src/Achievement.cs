@@ -385,7 +385,7 @@ public class Achievement
             }
             else if (type == AccountType.PlayStore)
             {
-                Debug.LogWarning("Invalid account type -- non-Android device");
+                Social.ReportProgress(_androidID, _percent, OnAchievementSaved);
             }
         }
         return true;

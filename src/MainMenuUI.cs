@@ -473,10 +473,14 @@ public class MainMenuUI : MonoBehaviour, IMoveHandler, ISubmitHandler
 
     /// <summary>
     /// Slides the title between the button screen and page offsets in landscape over pageTime; hide
-    /// plays it backwards. In portrait it stops at once and puts the title at titlePosition.y.
+    /// plays it backwards. In portrait it stops on the next frame and puts the title at
+    /// titlePosition.y.
     /// </summary>
     private IEnumerator ShowPage(bool hide)
     {
+        // Waits a frame first, so the caller has stored the handle before the end clears it.
+        yield return null;
+
         // Needed for sideways.
         float t = 0.0f;
         Vector2 offset = Vector2.zero;

@@ -245,9 +245,9 @@ public class NutopediaUI : PageUI
 
         // Move selection overlay.
         Vector2 anchored_position = previewOffset;
-        // Thumbnail 2 is the center, so with previewOffset.x = 100, selection 0 puts the frame at
-        // -200 and selection 4 at +200.
-        anchored_position.x *= _curSelection - 2; // Offset of 2 is center image.
+        // The row is centered like the thumbnails, so with previewOffset.x = 100 and five entries,
+        // selection 0 puts the frame at -200 and selection 4 at +200.
+        anchored_position.x *= _curSelection - (_curCount - 1.0f) * 0.5f;
         this.previewFrame.anchoredPosition = anchored_position;
 
         // Set up UI.

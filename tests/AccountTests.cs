@@ -46,8 +46,9 @@ public class AccountTests
     {
         using (var player = new Player(Player.Named + ",\"settingsTutorialSeen\":\"1\""))
         {
-            var output = player.Play("MainMenuUI ButtonPlay\nwait 1\nWorld UpdateScore 100\nGameUI ButtonMenu\nwait 1\n"
-                + "MainMenuUI ButtonProgress\nnavigate 0 -1\nnavigate 0 -1\n", "--platform Android");
+            var output = player.Play("MainMenuUI ButtonPlay\nwait 1\nWorld UpdateScore 100\nWorld UpdateNuts 10\nWorld UpdateLives -9\n"
+                + "GameUI ButtonMenu\nwait 1\nMainMenuUI ButtonProgress\nnavigate 0 -1\nnavigate 0 -1\n", "--platform Android");
+            Assert.Contains("Row0/Percent text = \"20%\"", Player.After(output, "MainMenuUI ButtonProgress"));
             Assert.Contains("Row3/Title text = \"Centurion\"", Player.After(output, "navigate"));
             Assert.Contains("Row3/Percent text = \"100%\"", Player.After(output, "navigate"));
         }

@@ -32,6 +32,7 @@ public class PagesTests
             Assert.Contains("Tabs/Achievements/Current = shown", Player.After(progress, "pageright"));
             var nutopedia = player.Play("MainMenuUI ButtonNutopedia\nNutopediaUI ButtonPrev\nNutopediaUI ButtonNext\npageright\nnavigate -1 0\n");
             Assert.Contains("Nutopedia/Name text = \"Pistachio\"", Player.After(nutopedia, "NutopediaUI ButtonPrev"));
+            Assert.Contains("Nutopedia/PreviewFrame position = (150, 0)", Player.After(nutopedia, "NutopediaUI ButtonPrev"));
             Assert.Contains("Nutopedia/Name text = \"Acorn\"", Player.After(nutopedia, "NutopediaUI ButtonNext"));
             var critter = Player.After(nutopedia, "navigate");
             Assert.Contains("Nutopedia/Name text = \"Parachuter\"", critter);
@@ -62,9 +63,11 @@ public class PagesTests
     {
         using (var player = new Player(Player.Named))
         {
-            var output = Player.After(player.Play("MainMenuUI ButtonProgress\nscreen 1080 2400\n"), "screen");
-            Assert.Contains("Canvas/TopButtons position = (0, 40)", output);
-            Assert.Contains("Canvas/Pages sprite = page portrait", output);
+            var output = player.Play("MainMenuUI ButtonProgress\nscreen 1080 2400\nMainMenuUI ButtonBack\nMainMenuUI ButtonCredits\n"
+                + "screen 2400 1080\n");
+            Assert.Contains("Canvas/TopButtons position = (0, 40)", Player.After(output, "screen"));
+            Assert.Contains("Canvas/Pages sprite = page portrait", Player.After(output, "screen"));
+            Assert.Contains("Canvas/Title position = (0, 30)", Player.After(output, "screen", 2));
         }
     }
 
