@@ -65,8 +65,9 @@ public class PagesTests
         {
             var output = player.Play("MainMenuUI ButtonProgress\nscreen 1080 2400\nMainMenuUI ButtonBack\nMainMenuUI ButtonCredits\n"
                 + "screen 2400 1080\n");
-            Assert.Contains("Canvas/TopButtons position = (0, 40)", Player.After(output, "screen"));
-            Assert.Contains("Canvas/Pages sprite = page portrait", Player.After(output, "screen"));
+            var portrait = Player.After(output, "screen");
+            Assert.Contains("Canvas/TopButtons position = (0, 40)", portrait);
+            Assert.Contains("Canvas/Pages sprite = page portrait", portrait);
             Assert.Contains("Canvas/Title position = (0, 30)", Player.After(output, "screen", 2));
         }
     }
