@@ -50,10 +50,10 @@ public class Account
             _underage = false;
 
             _hasName = PlayerPrefs.HasKey(_NameKey);
-            string ln =  PlayerPrefs.GetString(_NameKey, _DefaultName);
+            string localName = PlayerPrefs.GetString(_NameKey, _DefaultName);
             // For example, a saved 40-character name loads as its first 30 characters. The stored
             // value itself is not changed.
-            _name = ln.Substring(0, Math.Min(_MaxNameLength, ln.Length));
+            _name = localName.Substring(0, Math.Min(_MaxNameLength, localName.Length));
         }
         else
         {
@@ -287,11 +287,10 @@ public class Achievement
                 _percent = achievement.percentCompleted;
                 // Percent is turned back into whole steps, rounding down. For example, 55% of 10
                 // increments gives progress 5.
-                _progress = (int)(_percent * (double)_increments * 0.01d);
+                _progress = (int)(_percent * _increments * 0.01d);
             }
         }
-        var dt = achievement.lastReportedDate.ToUniversalTime();
-        _time = (int)(new DateTimeOffset(dt)).ToUnixTimeSeconds();
+        _time = (int)new DateTimeOffset(achievement.lastReportedDate.ToUniversalTime()).ToUnixTimeSeconds();
         Debug.Log("Loaded social achievement <" + achievement.id + ", " + _localID + "> with progress = <" + _percent.ToString() + ">");
     }
 
@@ -307,12 +306,12 @@ public class Achievement
             _progress = _increments;
         }
         // Assumes increments > 0. For example, 3 of 4 stored gives 75%.
-        _percent = (double)_progress / (double)_increments * 100.0;
+        _percent = (double)_progress / _increments * 100.0;
         _time = PlayerPrefs.GetInt(String.Format(_UpdateKeyFmt, _localID), 0);
         Debug.Log("Loaded local achievement <" + _localID + "> with progress = <" + _percent.ToString() + ">");
     }
 
-    public void LoadSteam(SteamStat[] _stats)
+    public void LoadSteam(SteamStat[] stats)
     {
         _progress = 0;
         _percent = 0.0;
@@ -372,7 +371,7 @@ public class Achievement
         }
         _time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
-        _percent = (double)_progress / (double)_increments * 100.0;
+        _percent = (double)_progress / _increments * 100.0;
         if (report)
         {
             if (type == AccountType.Local)
