@@ -408,8 +408,8 @@ public class MainMenuUI : MonoBehaviour, IMoveHandler, ISubmitHandler
        
         // Example: a 1080x2400 screen gives a ratio of about 2.22, so a bottomButtonAspect of 2
         // moves the buttons to the bottom.
-        bool bottom_buttons = (_lastSize.y / _lastSize.x >= bottomButtonAspect) ? true : false;
-        bool vertical = (_lastSize.y > _lastSize.x) ? true : false;
+        bool bottom_buttons = _lastSize.y / _lastSize.x >= bottomButtonAspect;
+        bool vertical = _lastSize.y > _lastSize.x;
         
         // Layout is rebuilt only when orientation or button placement changes, not on every
         // resize.
@@ -517,7 +517,7 @@ public class MainMenuUI : MonoBehaviour, IMoveHandler, ISubmitHandler
     {
         // Checks for a new size each frame, because nothing else reports rotation or window
         // resizing.
-        if ((_lastSize.x != (float)Screen.width) || (_lastSize.y != (float)Screen.height))
+        if ((_lastSize.x != Screen.width) || (_lastSize.y != Screen.height))
             UpdateScreenSize();
 
         // Detect touch input on the screen.
