@@ -168,7 +168,7 @@ public class World : MonoBehaviour
         color.a = fadeAlpha;
         fade_image.color = color;
 
-        // The music is reconfigured, presumably to restore volume, and input handlers are cleared
+        // The music is reconfigured to restore its volume, and input handlers are cleared
         // before loading, so nothing set up in this scene runs in the next one.
         music.Configure(true);
         Platform.ClearHandlers();
@@ -375,20 +375,19 @@ public class World : MonoBehaviour
 
             Platform.ReportGame(
                 _nuts, _parachuters,
-                (uint)_theme.type != 0,
+                _theme.type != ThemeType.Park,
                 high, _settings.ShareScores);
 
             // Posting needs both the share setting and an authenticated account. The coroutine
             // handle goes to the score UI so it can follow or stop the post.
             if (_settings.ShareScores && account.Authenticated)
             {
-                var r = StartCoroutine(
+                gameUI.overScoreUI.PostScore(StartCoroutine(
                     Scoreboard.PostScore(
                         gameUI.overScoreUI,
                         _mode.name, account.ID, high
                     )
-                );
-                gameUI.overScoreUI.PostScore(r);
+                ));
             }
 
             gameUI.SetGameStats(_score, _nuts, _time, place);
@@ -491,8 +490,7 @@ public class World : MonoBehaviour
         {
             return;
         }
-        var direction = context.ReadValue<Vector2>();
-        HandleNavigation(direction);
+        HandleNavigation(context.ReadValue<Vector2>());
     }
 
     public void OnSubmitAction(InputAction.CallbackContext context)
