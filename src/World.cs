@@ -382,12 +382,13 @@ public class World : MonoBehaviour
             // handle goes to the score UI so it can follow or stop the post.
             if (_settings.ShareScores && account.Authenticated)
             {
-                gameUI.overScoreUI.PostScore(StartCoroutine(
+                var post = StartCoroutine(
                     Scoreboard.PostScore(
                         gameUI.overScoreUI,
                         _mode.name, account.ID, high
                     )
-                ));
+                );
+                gameUI.overScoreUI.PostScore(post);
             }
 
             gameUI.SetGameStats(_score, _nuts, _time, place);
